@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -17,10 +19,12 @@ namespace Anville.Tests
     public sealed class Play : IDisposable
     {
         static readonly FieldInfo keysField = typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static);
+        static readonly FieldInfo soundStateField = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+        static readonly FieldInfo disposeContextsField = typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.NonPublic | BindingFlags.Static);
 
         public readonly Game1 game;
 
-        public Play(int seed = 1)
+        public Play()
         {
             Game1.tiles.Clear();
             Game1.bombs.Clear();
@@ -29,13 +33,26 @@ namespace Anville.Tests
             Game1.height = 0;
             Game1.highscore = 0;
             Game1.screenpos = Vector2.Zero;
-            Game1.random = new Random(seed);
+            Game1.random = new Random(1); // where the anvils fall
             // One Update and one Draw per frame, however long a frame takes here.
             game = new Game1 { IsFixedTimeStep = false };
             Frames(1);
         }
 
         public Player player => game.player;
+
+        /// <summary>Keeps the spawner from dropping anvils, so only the test's own fall.</summary>
+        public void HoldOffAnvils()
+        {
+            game.spawner.spawnInterval = int.MaxValue;
+        }
+
+        public static Anvil Anvil(float x, float y)
+        {
+            var anvil = new Anvil { position = new Vector2(x, y) };
+            Game1.tiles.Add(anvil);
+            return anvil;
+        }
 
         /// <summary>Runs n frames holding exactly the given keys.</summary>
         public void Frames(int n, params Keys[] keys)
@@ -60,6 +77,10 @@ namespace Anville.Tests
         {
             Frames(0);
             game.Dispose();
+            // A disposed game has shut SDL and OpenAL down, yet leaves the sound system marked as
+            // started and its GL context queued for deletion: reset both for the next test's game.
+            soundStateField.SetValue(null, Enum.ToObject(soundStateField.FieldType, 0));
+            ((List<IntPtr>)disposeContextsField.GetValue(null)).Clear();
         }
     }
 }
