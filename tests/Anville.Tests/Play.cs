@@ -75,7 +75,6 @@ namespace Anville.Tests
 
         public void Dispose()
         {
-            Frames(0);
             game.Dispose();
             // A disposed game has shut SDL and OpenAL down, yet leaves the sound system marked as
             // started and its GL context queued for deletion: reset both for the next test's game.
