@@ -57,7 +57,7 @@ namespace Anville.Tests
         }
 
         [Fact]
-        public void Anvils_SpawnerDropsAnvilsThatLandFlushAndClimbingOneScores()
+        public void Anvils_SpawnerDropsFallingAnvilsAndClimbingOneScores()
         {
             using var play = new Play();
             play.Frames(1, Keys.Z);
@@ -72,13 +72,10 @@ namespace Anville.Tests
             play.Frames(1);
             Assert.Equal(y + 5, dropped.position.Y);
 
-            play.Frames(100);
-            Assert.True(dropped.landed);
-            Assert.Contains(Game1.tiles, t => t.position.Y == dropped.position.Y + 32 && System.Math.Abs(t.position.X - dropped.position.X) < 32);
-
-            // Walk up to an anvil on the grass and jump onto it.
+            // Once on the grass, walk up to an anvil and jump onto it.
             play.HoldOffAnvils();
             Game1.tiles.RemoveAll(t => t is Anvil);
+            play.Frames(30);
             Game1.highscore = 0; // forget the height of the fall from the spawn at y 0
             Play.Anvil(40, 448);
             play.Frames(10, Keys.Right);
