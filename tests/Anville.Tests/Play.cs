@@ -41,7 +41,7 @@ namespace Anville.Tests
 
         public Player player => game.player;
 
-        /// <summary>Keeps the spawner from dropping anvils, so only the test's own fall.</summary>
+        /// <summary>Keeps the spawner from dropping anvils, so only the test's own anvils fall.</summary>
         public void HoldOffAnvils()
         {
             game.spawner.spawnInterval = int.MaxValue;
