@@ -25,8 +25,6 @@ namespace Anville
                 // Offsets by -16 so the 48x48 explosion is centred on the 16x16 bomb.
                 ex.position = position + new Vector2(-16, -16);
                 Game1.exps.Add(ex);
-                // Removing during Game1's index loop makes the next bomb skip an update that
-                // frame.
                 Game1.bombs.Remove(this);
                 Game1.explosion.Play();
             }

@@ -21,13 +21,12 @@ namespace Anville
                 Game1.exps.Remove(this);
             }
 
-            for(int i = 0; i < Game1.tiles.Count; i++)
+            for(int i = Game1.tiles.Count - 1; i >= 0; i--)
             {
                 Tile t = Game1.tiles[i];
                 // Any tile, floor included, inside the 48x48 area is destroyed.
                 if (position.X + 48 > t.position.X && position.X < t.position.X + 32 && position.Y + 48 > t.position.Y && position.Y < t.position.Y + 32)
                 {
-                    // Removing while indexing forward skips the tile that shifts into slot i.
                     Game1.tiles.Remove(t);
                 }
             }

@@ -126,11 +126,11 @@ namespace Anville
 
                 player.Update();
                 spawner.Update();
-                for(int n = 0; n < bombs.Count; n++)
+                for(int n = bombs.Count - 1; n >= 0; n--)
                 {
                     bombs[n].Update();
                 }
-                for (int n = 0; n < exps.Count; n++)
+                for (int n = exps.Count - 1; n >= 0; n--)
                 {
                     exps[n].Update();
                 }
