@@ -134,6 +134,20 @@ namespace Anville
                 {
                     exps[n].Update();
                 }
+                for (int n = 0; n < tiles.Count; n++)
+                {
+                    if (tiles[n].type != 10)
+                    {
+                        tiles[n].Update();
+                    }
+                    else
+                    {
+                        // Cast needed because Anvil.Update hides rather than overrides
+                        // Tile.Update.
+                        Anvil a = (Anvil)tiles[n];
+                        a.Update();
+                    }
+                }
                 // Example: player.Y=200 gives height 248.
                 height = (int)Math.Round((448 - player.position.Y));
                 if(height > highscore)
@@ -238,23 +252,8 @@ namespace Anville
                     spriteBatch.Draw(sprite_sheet, exps[n].position, new Rectangle(96, 0, 48, 48), Color.White);
                 }
 
-                // Tiles are updated inside Draw, so anvils move only at draw rate, not with
-                // Update.
                 for (int n = 0; n < tiles.Count; n++)
                 {
-                    if (tiles[n].type != 10)
-                    {
-                        tiles[n].Update();
-                    }
-                    else
-                    {
-                        // Cast needed because Anvil.Update hides rather than overrides
-                        // Tile.Update.
-                        Anvil a = (Anvil)tiles[n];
-                        a.Update();
-                    }
-                    
-                    
                     if (tiles[n].type == 0)
                     {
                         spriteBatch.Draw(sprite_sheet, tiles[n].position, new Rectangle(0, 0, 32, 32), Color.White);
