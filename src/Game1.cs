@@ -157,7 +157,7 @@ namespace Anville
             }
             else if(GAME_STATE == 1)
             {
-                KeyboardState keyboard = Keyboard.GetState(0);
+                KeyboardState keyboard = Keyboard.GetState(PlayerIndex.One);
                 // lastZ requires a fresh press, so the Z held to jump or to start does not
                 // immediately restart.
                 if(keyboard.IsKeyDown(Keys.Z) && lastZ == false)
@@ -194,7 +194,7 @@ namespace Anville
             }
             else if (GAME_STATE == 2)
             {
-                KeyboardState keyboard = Keyboard.GetState(0);
+                KeyboardState keyboard = Keyboard.GetState(PlayerIndex.One);
                 if (keyboard.IsKeyDown(Keys.Z) && lastZ == false)
                 {
                     GAME_STATE = 0;
@@ -202,7 +202,7 @@ namespace Anville
             }
 
             // Read after the state logic so an edge is detected on the next frame.
-            lastZ = Keyboard.GetState(0).IsKeyDown(Keys.Z);
+            lastZ = Keyboard.GetState(PlayerIndex.One).IsKeyDown(Keys.Z);
 
             base.Update(gameTime);
         }

@@ -44,14 +44,14 @@ namespace Anville
             walking = false;
 
             // Probes 3 pixels ahead with the full body box; Right wins when both keys are held.
-            if(Keyboard.GetState(0).IsKeyDown(Keys.Right) && CheckTile(position.X + 3, position.Y) == null)
+            if(Keyboard.GetState(PlayerIndex.One).IsKeyDown(Keys.Right) && CheckTile(position.X + 3, position.Y) == null)
             {
                 position.X += 3;
                 direction = 1;
                 fx = SpriteEffects.None;
                 walking = true;
             }
-            else if (Keyboard.GetState(0).IsKeyDown(Keys.Left) && CheckTile(position.X - 3, position.Y) == null)
+            else if (Keyboard.GetState(PlayerIndex.One).IsKeyDown(Keys.Left) && CheckTile(position.X - 3, position.Y) == null)
             {
                 position.X -= 3;
                 direction = -1;
@@ -88,7 +88,7 @@ namespace Anville
                 velocity.Y = 0;
 
                 // Holding Z rejumps on every landing; no edge detection here.
-                if(Keyboard.GetState(0).IsKeyDown(Keys.Z))
+                if(Keyboard.GetState(PlayerIndex.One).IsKeyDown(Keys.Z))
                 {
                     velocity.Y = -8;
                     Game1.jump.Play();
@@ -99,7 +99,7 @@ namespace Anville
             // cooldown ends.
             if(lastX == false)
             {
-                if(Keyboard.GetState(0).IsKeyDown(Keys.X) && canAttack == true)
+                if(Keyboard.GetState(PlayerIndex.One).IsKeyDown(Keys.X) && canAttack == true)
                 {
                     canAttack = false;
                     Game1.slice.Play();
@@ -201,7 +201,7 @@ namespace Anville
             // Velocity applied last, after all collision checks used the old position.
             position += velocity;
 
-            lastX = Keyboard.GetState(0).IsKeyDown(Keys.X);
+            lastX = Keyboard.GetState(PlayerIndex.One).IsKeyDown(Keys.X);
         }
 
         public Tile CheckTile(float xx, float yy, float w = 24, float h = 32)
