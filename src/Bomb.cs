@@ -37,11 +37,10 @@ namespace Anville
         }
         public Tile CheckTile(float xx, float yy, float w = 16, float h = 16)
         {
-            Vector2 vv = new Vector2(xx, yy);
             for (int i = 0; i < Game1.tiles.Count; i++)
             {
                 Tile t = Game1.tiles[i];
-                if (vv.X + w > t.position.X && vv.X < t.position.X + 32 && vv.Y + h > t.position.Y && vv.Y < t.position.Y + 32)
+                if (xx + w > t.position.X && xx < t.position.X + 32 && yy + h > t.position.Y && yy < t.position.Y + 32)
                 {
                     return t;
                 }
