@@ -149,7 +149,7 @@ namespace Anville
                     }
                 }
                 // Example: player.Y=200 gives height 248.
-                height = (int)Math.Round((448 - player.position.Y));
+                height = (int)Math.Round(448 - player.position.Y);
                 if(height > highscore)
                 {
                     highscore = height;
